@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class EquipItemDetailsPrefab : MonoBehaviour {
+	public GameObject NameText;
+	public GameObject DescriptionText;
+	public GameObject ItemTexture;
+	public Texture2D transparentTexture;
+	
+	private Inventory_Item selectedItem;
+	
+	public void UpdateDisplay(string _panelType) {
+		if (selectedItem == null)
+		{
+			selectedItem = GetEquipItemFromPlayerPrefsString();
+			
+		}
+		else if (selectedItem.ItemName != GetEquipItemFromPlayerPrefsString().ItemName) 
+		{
+			selectedItem = GetEquipItemFromPlayerPrefsString();
+		}
+		SetupDisplay();
+	}
+	
+	private void SetupDisplay() {
+		if (selectedItem == null)
+		{
+			return;
+		}
+		ItemTexture.GetComponent<GUITexture>().texture = selectedItem.ItemTexture;
+		NameText.GetComponent<GUIText>().text = selectedItem.ItemName;
+		DescriptionText.GetComponent<GUIText>().text = selectedItem.ItemDescription;
+	}
+	
+	private Inventory_Item GetEquipItemFromPlayerPrefsString() {
+		string itemString = ClientMemory.GetString("CurrentSelectedEquipItem");
+		List<Inventory_Item> inventoryItemFromPlayerPrefs = InventoryItemFunctions.ParseInventoryItemsFromString(itemString);
+		return inventoryItemFromPlayerPrefs[0];
+	}
+	
+}
