@@ -9,6 +9,7 @@ public class AppSettings : MonoBehaviour
 	public string BundleNumber;
 	public string IsAdmin;
 	public string AppPublicKey;
+	public string TimeServerUrl;
 	
 	/// <summary>
 	/// Drops any leftover connection and disables scene sync before settings are stored for other
@@ -20,14 +21,13 @@ public class AppSettings : MonoBehaviour
 		PhotonNetwork.Disconnect();
 		PhotonNetwork.automaticallySyncScene = false;
 		PlayerPrefs.SetString("AppGameName",GameName);
-		// Always stored as "0" regardless of the IsFreeGame field.
-		PlayerPrefs.SetString("AppIsFree","0");
+		PlayerPrefs.SetString("AppIsFree",IsFreeGame);
 		PlayerPrefs.SetString("AppGameVersion",GameVersion);
-		// Stores GameName, not AdsString, under this key.
-		PlayerPrefs.SetString("AppAdsString",GameName);
+		PlayerPrefs.SetString("AppAdsString",AdsString);
 		PlayerPrefs.SetString("AppBundleNumber",BundleNumber);
 		PlayerPrefs.SetString("AppIsAdmin",IsAdmin);
 		PlayerPrefs.SetString("AppPublicKey",AppPublicKey);
+		PlayerPrefs.SetString("AppTimeServerUrl",TimeServerUrl);
 
 		// Requires a "VersionText" object with a GUIText, otherwise Awake throws.
 		GameObject.Find("VersionText").GetComponent<GUIText>().text = "v"+GameVersion+" Alpha";

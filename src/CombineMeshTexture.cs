@@ -43,13 +43,13 @@ public class CombineMeshTexture : MonoBehaviour
 				Texture2D texture = (Texture2D)objectsToCombine[i].GetComponent<Renderer>().material.mainTexture;
 				if(!indexOfImage.ContainsKey(texture))		//判断hashtable中是否存在此纹理，如果不存在，则把纹理拷贝到纹理巨图中去
 				{
-					// Atlas slots come from the object index i, not the count of distinct
-					// textures, so with shared textures a later index can fall outside the grid;
-					// e.g. grid 2 holds slots 0..3.
-					megTexture.SetPixels( (i % textureSize)* originalTextureSize, (i / textureSize)* originalTextureSize, originalTextureSize, originalTextureSize, texture.GetPixels());
+					// Atlas slots are numbered by the distinct textures placed so far; e.g. grid 2
+					// holds slots 0..3.
+					int slot = indexOfImage.Count;
+					megTexture.SetPixels( (slot % textureSize)* originalTextureSize, (slot / textureSize)* originalTextureSize, originalTextureSize, originalTextureSize, texture.GetPixels());
 					// Each texture is copied once; later objects sharing it reuse the recorded
 					// slot.
-					indexOfImage.Add(texture,new Vector2(i % textureSize,i / textureSize)); //往hashtable中存入当前texture与其在纹理巨图中的idnex值
+					indexOfImage.Add(texture,new Vector2(slot % textureSize,slot / textureSize)); //往hashtable中存入当前texture与其在纹理巨图中的idnex值
 				}
 			}
 			megTexture.Apply();

@@ -8,6 +8,7 @@ public class GenderCellSelect : MonoBehaviour {
 	}
 	
 	void Action() {
-		
+		GetComponentInParent<GenderSelectPanelPrefab>().currentGender = genderCell;
+		PlayerPrefs.SetString("CurrentGameGender", genderCell);
 	}
 }

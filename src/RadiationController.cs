@@ -176,7 +176,7 @@ public class RadiationController : MonoBehaviour
 
 				PlayerFunctions.AddPlayerRadiation(-dmgAmt);
 
-				if ( PlayerFunctions.GetPlayerRadiation () < 1 && PlayerFunctions.AddPlayerHealth (-dmgAmt, "radiation") < 0){
+				if ( PlayerFunctions.GetPlayerRadiation () < 1 && PlayerFunctions.AddPlayerHealth (-dmgAmt, "radiation") < 1){
 					playerDied=true;
 				}
 

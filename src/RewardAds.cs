@@ -127,8 +127,7 @@ public class RewardAds : MonoBehaviour
 					// game gives 1500.
 					int coinsCount = ObscuredPrefs.GetInt("GameCoins")+ObscuredPrefs.GetInt("LastGameCoins");
 					ObscuredPrefs.SetInt("GameCoins",coinsCount);
-                                	// The message shows the new total, not the extra amount.
-                                	UIFunctions.DoStatusBarWarning("You have been rewarded an extra " + coinsCount.ToString() + " coins!");
+                                	UIFunctions.DoStatusBarWarning("You have been rewarded an extra " + ObscuredPrefs.GetInt("LastGameCoins").ToString() + " coins!");
 					ObscuredPrefs.SetBool("IsDoubleCoins",false);
 				}else
 				{

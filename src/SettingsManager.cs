@@ -12,14 +12,14 @@ public class SettingsManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Only look sensitivity is reloaded here. Passing false applies the stored value without
-	/// writing it back.
+	/// Reloads the saved settings, each defaulting to its field's value. Passing false applies the
+	/// stored value without writing it back.
 	/// </summary>
 	void ApplySettings()
 	{
-		// If the key was never saved, GetFloat returns 0, so sensitivity starts at 0 rather than
-		// the field's 1.0.
-		SetMouseSensitivity(PlayerPrefs.GetFloat("AimSensitivity"), false);
+		SetMouseSensitivity(PlayerPrefs.GetFloat("AimSensitivity", AimSensitivity), false);
+		SetAimSensitivity(PlayerPrefs.GetFloat("AimingSensitivity", AimingSensitivity), false);
+		SetDrawDistance(PlayerPrefs.GetFloat("DrawDistance", DrawDistance), false);
 	}
 	
 	public void SetMouseSensitivity(float _sensitivity, bool _setNewValue = true)

@@ -53,8 +53,8 @@ public class ThirdPersonUserControl : MonoBehaviour
 			v = CFInput.GetAxis ("Vertical");
 		}
 
-		// If the player has a window open (bag, container, npc talking), disable player input.
-		if (IsAnyWindowOpen == true) {
+		// If the player has a window open (bag, container, npc talking) or input is paused, disable player input.
+		if (IsAnyWindowOpen == true || GameController.instance.pausedInput) {
 			h = 0f;
 			v = 0f;
 		}
