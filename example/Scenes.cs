@@ -105,6 +105,7 @@ public static class Scenes
 			Add<ThirdPersonCharacter>(g);
 			Add<ThirdPersonUserControl>(g);
 			Add<Rigidbody>(g);
+			Add<Collider>(g);
 			Add<ThirdPersonNetwork>(g);
 			Transform cosmetics = Go("CosmeticHolder", Go("PlayerVisuals", g.transform).transform).transform;
 			Add<CosmeticsHolder>(cosmetics.gameObject);
