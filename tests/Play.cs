@@ -17,6 +17,7 @@ static class Play
 
 	public static void Menu(Action before = null)
 	{
+		ChatFunctions.ChatLog.Clear();
 		Scenes.Setup();
 		if (before != null) before();
 		Host.LoadLevel("Titlescreen");
@@ -65,6 +66,17 @@ static class Play
 	}
 	public static int Count(string name) { return Host.Objects.Count(o => o.name == name); }
 	public static PhotonServer.SentRpc[] Sent(string method) { return PhotonServer.Sent.Where(s => s.method == method).ToArray(); }
+	public static void Chat(string message)
+	{
+		Find("InputChat").GetComponent<InputField>().text = message;
+		Find("InputChat").GetComponent<ChatController>().SendChatMessage();
+	}
+	public static GameObject OtherCharacter(PhotonPlayer rival)
+	{
+		GameObject other = PhotonServer.Instantiate(rival, "Multiplayer/Characters/FemaleCharacter", Vector3.zero, Quaternion.identity);
+		Host.Frame();
+		return other;
+	}
 	public static GameObject Me { get { return GameObject.FindWithTag("Player"); } }
 
 	// What the stand-ins say on standard output while the action runs.
