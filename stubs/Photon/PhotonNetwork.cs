@@ -33,7 +33,7 @@ namespace Photon
 	}
 }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer }
+public enum PhotonTargets { All, Others }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
@@ -41,8 +41,7 @@ public class PunRPC : Attribute { }
 public class PhotonMessageInfo
 {
 	public readonly PhotonPlayer sender;
-	public readonly PhotonView photonView;
-	public PhotonMessageInfo(PhotonPlayer sender, PhotonView view) { this.sender = sender; photonView = view; }
+	public PhotonMessageInfo(PhotonPlayer sender) { this.sender = sender; }
 }
 
 public class PhotonStream
@@ -129,11 +128,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
 		PhotonServer.Sent.Add(new PhotonServer.SentRpc { viewID = viewID, method = methodName, target = target, args = parameters });
-		if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered || target == PhotonTargets.AllViaServer
-			|| (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient))
-		{
-			Execute(methodName, parameters, PhotonNetwork.player);
-		}
+		if (target == PhotonTargets.All) Execute(methodName, parameters, PhotonNetwork.player);
 	}
 
 	// Runs the [PunRPC] method of that name on this view's object, with the sender's info where it takes one.
@@ -148,7 +143,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 				object[] args = parameters;
 				if (ps.Length == parameters.Length + 1 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo))
 				{
-					args = parameters.Concat(new object[] { new PhotonMessageInfo(sender, this) }).ToArray();
+					args = parameters.Concat(new object[] { new PhotonMessageInfo(sender) }).ToArray();
 				}
 				if (ps.Length == args.Length) Engine.Invoke(c, m, args);
 			}
@@ -160,7 +155,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		foreach (Component c in gameObject.components.ToList())
 		{
 			MethodInfo m = c.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (m != null) Engine.Invoke(c, m, new object[] { stream, new PhotonMessageInfo(sender, this) });
+			if (m != null) Engine.Invoke(c, m, new object[] { stream, new PhotonMessageInfo(sender) });
 		}
 	}
 }

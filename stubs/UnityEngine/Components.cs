@@ -65,9 +65,8 @@ namespace UnityEngine
 	}
 	public class MeshRenderer : Renderer { }
 
-	public class GUIElement : Behaviour { }
-	public class GUIText : GUIElement { public string text = ""; }
-	public class GUITexture : GUIElement
+	public class GUIText : Behaviour { public string text = ""; }
+	public class GUITexture : Behaviour
 	{
 		public Texture texture;
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
@@ -81,7 +80,7 @@ namespace UnityEngine
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 	}
-	public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32 }
+	public enum TextureFormat { RGB24, RGBA32 }
 	public class Texture2D : Texture
 	{
 		Color[] pixels;

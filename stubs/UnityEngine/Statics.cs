@@ -22,7 +22,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
 	}
 
@@ -92,9 +91,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	// Stand-in for Unity's scene manager: the scripts load scenes through Application.
-	public static class SceneManager
-	{
-		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-	}
+	// Stand-in for Unity's scene manager, which a script names; the scripts load scenes through Application.
+	public static class SceneManager { }
 }
