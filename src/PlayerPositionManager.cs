@@ -12,10 +12,12 @@ public class PlayerPositionManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		// The HUD that holds "Coords" is hidden once the connection drops.
 		GameObject player = GameObject.FindWithTag("Player");
-		if (player != null) {
+		GameObject coords = GameObject.Find("Coords");
+		if (player != null && coords != null) {
 			Vector3 pos = player.transform.position;
-			GameObject.Find("Coords").GetComponent<UnityEngine.UI.Text>().text = "X: " + (int)Mathf.Round(pos.x) + " Z: " + (int)Mathf.Round(pos.z);
+			coords.GetComponent<UnityEngine.UI.Text>().text = "X: " + (int)Mathf.Round(pos.x) + " Z: " + (int)Mathf.Round(pos.z);
 		}
 	}
 }
