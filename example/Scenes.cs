@@ -80,9 +80,8 @@ public static class Scenes
 			});
 			Add<EquipItemTakeOff>(Button("TakeOffButton", g.transform, 600, 100).gameObject, b => { b.texture = Art("Images/GUI/TakeOff"); b.hoverTexture = Art("Images/GUI/TakeOffHover"); });
 		});
-		Transform male = Character("MaleCharacter"), female = Character("FemaleCharacter");
-		Host.Put("Characters/Male", male.gameObject);
-		Host.Put("Characters/Female", female.gameObject);
+		Character("MaleCharacter");
+		Character("FemaleCharacter");
 		Prefab("Prefabs/LmsStats", g => Add<LmsStats>(g));
 		Prefab("Prefabs/Animal", g => { Add<PhotonView>(g); Add<MobAnimator>(g); Add<AnimalNetwork>(g); });
 		foreach (string effect in new[] { "Dirt", "Blood", "Wood", "Stone", "Water" }) Prefab("Effects/" + effect, g => Add<ParticleSystem>(g));
@@ -94,9 +93,9 @@ public static class Scenes
 		foreach (string name in new[] { "PositionKilledText", "KilledPlayersText", "SurvivedTimeText", "EarnedCoinsText" }) Label(name, window);
 	}
 
-	static Transform Character(string name)
+	static void Character(string name)
 	{
-		return Prefab("Multiplayer/Characters/" + name, g =>
+		Prefab("Multiplayer/Characters/" + name, g =>
 		{
 			g.tag = "OtherPlayer";
 			Add<PhotonView>(g);
@@ -113,7 +112,7 @@ public static class Scenes
 			Add<WeaponHolder>(Go("WeaponHolder", g.transform));
 			Add<Collider>(Go("PlayerHitCollider", g.transform));
 			UiText("PlayerTextTag", Go("PlayerTagHolder", g.transform).transform);
-		}).transform;
+		});
 	}
 
 	static void Titlescreen()
@@ -278,8 +277,8 @@ public static class Scenes
 		Add<RpcHandler>(multiplayer);
 		Add<GameNetworking>(multiplayer, n =>
 		{
-			n.PlayerPrefabM = (Resources.Load("Characters/Male") as GameObject).transform;
-			n.PlayerPrefabF = (Resources.Load("Characters/Female") as GameObject).transform;
+			n.PlayerPrefabM = (Resources.Load("Multiplayer/Characters/MaleCharacter") as GameObject).transform;
+			n.PlayerPrefabF = (Resources.Load("Multiplayer/Characters/FemaleCharacter") as GameObject).transform;
 			n.INPLAY_OBJECT = inplay;
 			n.SPECTATOR_OBJECT = spectator;
 			n.LmsStatManagePrefab = Resources.Load("Prefabs/LmsStats") as GameObject;
