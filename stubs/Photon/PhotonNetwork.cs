@@ -230,6 +230,6 @@ public static class PhotonNetwork
 
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
 	{
-		return PhotonServer.Spawn(player, prefabName, position, rotation);
+		return PhotonServer.Instantiate(player, prefabName, position, rotation);
 	}
 }

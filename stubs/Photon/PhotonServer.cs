@@ -58,18 +58,6 @@ public static class PhotonServer
 		}
 	}
 
-	internal static GameObject Spawn(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
-	{
-		return (GameObject)Engine.Instantiate(Resources.Load(prefabName), position, rotation, go =>
-		{
-			foreach (PhotonView v in go.GetComponentsInChildren<PhotonView>(true))
-			{
-				v.viewID = owner.ID * 1000 + ++lastView;
-				v.owner = owner;
-			}
-		});
-	}
-
 	// Host side: the other clients.
 	public static Room AddRoom(string name, Hashtable properties, int maxPlayers = 25)
 	{
@@ -97,9 +85,17 @@ public static class PhotonServer
 
 	public static void SetProperties(PhotonPlayer p, Hashtable properties) { p.SetCustomProperties(properties); }
 
+	// Clones the prefab at that Resources path; its views get new ids and that owner before they wake.
 	public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
 	{
-		return Spawn(owner, prefabName, position, rotation);
+		return (GameObject)Engine.Instantiate(Resources.Load(prefabName), position, rotation, go =>
+		{
+			foreach (PhotonView v in go.GetComponentsInChildren<PhotonView>(true))
+			{
+				v.viewID = owner.ID * 1000 + ++lastView;
+				v.owner = owner;
+			}
+		});
 	}
 
 	public static void Rpc(PhotonPlayer sender, int viewID, string method, params object[] args)
