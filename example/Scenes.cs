@@ -101,7 +101,6 @@ public static class Scenes
 			Add<PhotonView>(g);
 			Add<PlayerCombat>(g, c => c.Health = 100);
 			Add<PlayerDeath>(g);
-			Add<ThirdPersonCharacter>(g);
 			Add<ThirdPersonUserControl>(g);
 			Add<Rigidbody>(g);
 			Add<Collider>(g);
@@ -111,7 +110,7 @@ public static class Scenes
 			foreach (string item in new[] { "Cap", "Jacket", "Jeans", "Boots" }) Go(item, cosmetics);
 			Add<WeaponHolder>(Go("WeaponHolder", g.transform));
 			Add<Collider>(Go("PlayerHitCollider", g.transform));
-			UiText("PlayerTextTag", Go("PlayerTagHolder", g.transform).transform);
+			Add<PlayerTagFollow>(UiText("PlayerTextTag", Go("PlayerTagHolder", g.transform).transform).gameObject, f => f.playerFollowing = g);
 		});
 	}
 
@@ -198,7 +197,7 @@ public static class Scenes
 			c.greenStar = new Color(0, 1, 0);
 			c.goldStar = new Color(1, 0.84f, 0);
 			c.blackStar = Color.black;
-			c.LobbySlots = Enumerable.Range(1, 4).Select(i => LobbySlot("Player" + i)).ToList();
+			c.LobbySlots = Enumerable.Range(1, 24).Select(i => LobbySlot("Player" + i)).ToList();
 		});
 		Add<LobbyNetworking>(lobby);
 		LobbySlot("Player0");
@@ -220,8 +219,7 @@ public static class Scenes
 		camera.transform.position = center + new Vector3(0, 2, -5);
 		Add<Camera>(camera);
 		Add<AudioSource>(camera);
-		Add<OrbitCamera>(camera);
-		Add<MouseLook>(camera);
+		Add<OrbitCamera>(camera, o => o.targetOffset = new Vector3(0, 2, -5));
 		Add<Camera>(Go("RenderCam"), c => { c.enabled = false; c.targetTexture = new RenderTexture(320, 180, 24); });
 		Add<GUITexture>(Go("PausedBG"));
 		Add<TOD_Sky>(Go("Sky Dome"));
@@ -252,6 +250,10 @@ public static class Scenes
 		Add<ChatController>(input, c => c.sendButton = send);
 		Add<IngameInventoryButton>(Go("InventoryButton", hud));
 		GameObject spectator = Go("SPECTATOR", null, null, false);
+		GameObject spectatorCamera = Go("SpectatorCamera", spectator.transform);
+		spectatorCamera.transform.position = camera.transform.position;
+		Add<Camera>(spectatorCamera);
+		Add<MouseLook>(spectatorCamera);
 
 		Add<RadiationController>(Go("RAD CONTROLLER"), r =>
 		{
@@ -298,9 +300,7 @@ public static class Scenes
 			b.BulletWhizPrefab = Resources.Load("Sounds/BulletWhiz") as GameObject;
 		});
 
-		GameObject tag = UiText("NameTag", null).gameObject;
-		Add<PlayerTagController>(Go("PlayerTagController"), t => t.NameTagObject = tag);
-		Add<PlayerTagFollow>(tag);
+		Add<PlayerTagController>(Go("PlayerTagController"));
 
 		GameObject animals = Go("AnimalSpawner");
 		animals.transform.localPosition = center + new Vector3(30, 0, 30);

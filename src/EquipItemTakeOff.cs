@@ -37,6 +37,7 @@ public class EquipItemTakeOff : MonoBehaviour {
 			StartHover();
 			int buttonNum = ClientMemory.GetInt("CurrentSelectedEquipItemDetailsCellNum");
 			InventoryItemFunctions.UnwearItem(buttonNum);
+			GameObject.FindWithTag("EquipPanel").GetComponent<PlayerEquipPrefab>().Refresh();
 			GameObject.Find("_Manager").GetComponent<MainMenuManager>().ToggleWindowPanel(string.Empty, string.Empty, "Back", string.Empty);
 		}
 	}

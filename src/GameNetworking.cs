@@ -165,7 +165,7 @@ public class GameNetworking : MonoBehaviour {
 		}
 
 		if (GetPlayersAliveCount () == 1) { // are you the last player standing
-			if ((bool)PhotonNetwork.player.customProperties ["IsAlive"]) { // Only for the last person that isn't dead and didn't leave
+			if ((bool)PhotonNetwork.player.customProperties ["IsAlive"] && !gameRestarting) { // Only for the last person that isn't dead and didn't leave, once a round
 				GameController.instance.pausedInput = true; // Stops player input
 				if (GameObject.Find ("_Manager") != null) {
 					GameObject.Find ("_Manager").GetComponent<MainMenuManager> ().ToggleWindowPanel (string.Empty, string.Empty, "Win", string.Empty); // toggles a Win UI panel

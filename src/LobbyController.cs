@@ -93,7 +93,7 @@ public class LobbyController : MonoBehaviour
 		// If you are an admin, IsAdmin=1
 		if(ObscuredPrefs.GetInt("IsAdmin") == 1){
 			GameObject.Find("Player0").transform.FindChild("PlayerStar").GetComponent<GUITexture>().texture=starTexture;
-			GameObject.Find("Player0").transform.FindChild("PlayerAvatar").GetComponent<GUITexture>().color=blackStar;
+			GameObject.Find("Player0").transform.FindChild("PlayerStar").GetComponent<GUITexture>().color=blackStar;
 		}
 		
 		else if(PlayerPrefs.GetInt("PurchasedGreen") == 1 || PlayerPrefs.GetInt("PurchasedGold") == 1){
@@ -149,6 +149,9 @@ public class LobbyController : MonoBehaviour
 				LobbySlots[i].transform.FindChild("PlayerStar").GetComponent<GUITexture>().color=myColor;
 
 			}
+			else{
+				LobbySlots[i].transform.FindChild("PlayerStar").GetComponent<GUITexture>().texture=null;
+			}
 
         }
 
@@ -159,6 +162,7 @@ public class LobbyController : MonoBehaviour
                 LobbySlots[i].transform.FindChild("PlayerNameText").GetComponent<GUIText>().text = "Empty";
 
                 LobbySlots[i].transform.FindChild("PlayerAvatar").GetComponent<GUITexture>().texture = GetAvatarImage(string.Empty);
+                LobbySlots[i].transform.FindChild("PlayerStar").GetComponent<GUITexture>().texture = null;
 
             }
         }

@@ -217,7 +217,7 @@ public class LobbyNetworking : Photon.MonoBehaviour
 						roomClosed = true;
 					}
 				}
-				 else if (lastRecordedTimeLeft != tenLeft)
+				 if (tenLeft != 0 && lastRecordedTimeLeft != tenLeft)
 				{
 					
 					lastRecordedTimeLeft=tenLeft;

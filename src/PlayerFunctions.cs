@@ -21,6 +21,9 @@ public class PlayerFunctions : MonoBehaviour
 	
 	public static int AddPlayerHealth(int amt, string dmgBy)
 	{
+		// Once dead or won, no more harm
+		if(amt < 0 && GameController.instance.PlayerDead)
+			return MultiplayerMemory.instance.HealthAmount;
 		
 		// Health is clamped to 0..100; any result below 1 becomes 0 and counts as death, so -5
 		// from 3 gives 0.

@@ -15,10 +15,11 @@ public class RedeemPanel : MonoBehaviour {
 		string code = RedeemCodeTextField.text.ToUpper();
 		bool validCode = false;
 		string message = string.Empty;
-		if (TimeOnlineFunctions.GetOnlineUnixTime() == -1) {
+		long onlineTime = TimeOnlineFunctions.GetOnlineUnixTime();
+		if (onlineTime == -1) {
 			message = "Failed.  No internet access.";
 			validCode = false;
-		} else if (TimeOnlineFunctions.GetOnlineUnixTime() > expiryDate) {
+		} else if (onlineTime > expiryDate) {
 			message = "Failed.  Expired key.";
 			validCode = false;
 		} else if (code == code1 || code == code2) {

@@ -20,6 +20,7 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour
 		if (photonView.isMine == false)
 		{
 			playerCombat.isLocal=false;
+			GetComponent<ThirdPersonUserControl>().enabled = false;
 			transform.FindChild("PlayerHitCollider").gameObject.SetActive(false);
 		}
         gameObject.name = gameObject.name + photonView.viewID;

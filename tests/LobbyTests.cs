@@ -32,9 +32,14 @@ public class LobbyTests
 	[InlineData("green")]
 	[InlineData("black")]
 	[InlineData("none")]
-	public void LobbyList_OtherPlayersStars_ByTheirColor(string star)
+	public void LobbyList_OtherPlayersStars_ByTheirColor_NoneOnceEmpty(string star)
 	{
 		Lobby();
+		PhotonPlayer kai = PhotonServer.AddClient("Kai", Props("male", "black"));
+		Host.Frame();
+		PhotonServer.RemoveClient(kai);
+		Host.Frame();
+		Assert.Null(Slot("Player1", "PlayerStar").GetComponent<GUITexture>().texture);
 		PhotonServer.AddClient("Cy", Props("male", star));
 		Host.Frame();
 		GUITexture shown = Slot("Player1", "PlayerStar").GetComponent<GUITexture>();
@@ -50,7 +55,18 @@ public class LobbyTests
 		Assert.Equal(Controller.goldStar, Slot("Player0", "PlayerStar").GetComponent<GUITexture>().color);
 		Lobby("Ann", null, () => ObscuredPrefs.SetInt("IsAdmin", 1));
 		Assert.Equal(Controller.starTexture, Slot("Player0", "PlayerStar").GetComponent<GUITexture>().texture);
-		Assert.Equal(Controller.blackStar, Slot("Player0", "PlayerAvatar").GetComponent<GUITexture>().color);
+		Assert.Equal(Controller.blackStar, Slot("Player0", "PlayerStar").GetComponent<GUITexture>().color);
+		Assert.NotEqual(Controller.blackStar, Slot("Player0", "PlayerAvatar").GetComponent<GUITexture>().color);
+	}
+
+	[Fact]
+	public void LobbyList_FiveOthers_AllListed()
+	{
+		Lobby();
+		for (int i = 1; i <= 5; i++) PhotonServer.AddClient("P" + i, Props("male", "none"));
+		Host.Frame();
+		Assert.Equal("P5", Slot("Player5", "PlayerNameText").GetComponent<GUIText>().text);
+		Assert.Equal("Empty", Slot("Player24", "PlayerNameText").GetComponent<GUIText>().text);
 	}
 
 	[Fact]
@@ -66,6 +82,7 @@ public class LobbyTests
 		Assert.Equal(0, PhotonNetwork.room.CustomProperties["password"]);
 		Host.Run(1.5f);
 		Assert.Equal(1, PhotonNetwork.room.CustomProperties["password"]);
+		Assert.Contains(Sent("sy1"), s => (int)s.args[0] == 5);
 		Host.Run(5);
 		Assert.Equal("WORLD_MP", Application.loadedLevelName);
 		Assert.Equal(3, PhotonServer.Level);
@@ -74,6 +91,16 @@ public class LobbyTests
 		Assert.Equal(2, room["PlayersLeftCount"]);
 		Assert.Equal(Enumerable.Range(0, 23), Enumerable.Range(0, 23).Select(i => (int)room["SpawnPoint" + i]).OrderBy(i => i));
 		Assert.Equal(100, MultiplayerMemory.instance.HealthAmount);
+	}
+
+	[Fact]
+	public void Joined_MastersStart_BringsThisClientIntoTheWorld()
+	{
+		Lobby("Ann", null, () => PhotonServer.AddClient("Bob", Props("male", "none"), PhotonServer.AddRoom("open", new ExitGames.Client.Photon.Hashtable { { "password", 0 } })));
+		PhotonServer.LoadLevel(3);
+		Host.Frame();
+		Assert.Equal("WORLD_MP", Application.loadedLevelName);
+		Assert.NotNull(Me);
 	}
 
 	[Fact]

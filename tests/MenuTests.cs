@@ -148,6 +148,8 @@ public class MenuTests
 		Assert.Equal(0, Count("ItemDetails Equip(Clone)"));
 		Assert.Equal("empty", InventoryItemFunctions.GetEquipItems()[0].ItemName);
 		Assert.Equal("Jacket", InventoryItemFunctions.ParseInventoryItemsFromString(ClientMemory.GetString("BagItems")).Last().ItemName);
+		Assert.Null(image.texture);
+		Assert.Null(Find("CellHealthBarHolder 0"));
 	}
 
 	[Theory]
@@ -159,15 +161,12 @@ public class MenuTests
 		server.Start();
 		Task serving = Task.Run(() =>
 		{
-			for (int i = 0; i < 2; i++)
+			using (TcpClient client = server.AcceptTcpClient())
 			{
-				using (TcpClient client = server.AcceptTcpClient())
-				{
-					NetworkStream stream = client.GetStream();
-					stream.Read(new byte[4096], 0, 4096);
-					byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("r") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
-					stream.Write(answer, 0, answer.Length);
-				}
+				NetworkStream stream = client.GetStream();
+				stream.Read(new byte[4096], 0, 4096);
+				byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("r") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+				stream.Write(answer, 0, answer.Length);
 			}
 		});
 		try

@@ -118,6 +118,7 @@ public class PlayerTests
 		Host.Run(1);
 		Assert.Equal(5 * speed, Me.transform.position.x - start.x, 2);
 		Assert.Equal(start.z, Me.transform.position.z, 2);
+		Assert.Equal(Me.transform.position.x - 5, Camera.main.transform.position.x, 2);
 	}
 
 	[Fact]
@@ -128,20 +129,24 @@ public class PlayerTests
 		ThirdPersonUserControl control = Me.GetComponent<ThirdPersonUserControl>();
 		OrbitCamera orbit = Camera.main.GetComponent<OrbitCamera>();
 		control.ToggleCrouch();
-		Assert.Equal(new Vector3(0.65f, 1.5f, -0.4f), orbit.targetOffset);
+		Host.Frame();
+		Assert.Equal(new Vector3(0.65f, 1.5f, -0.4f).magnitude, Vector3.Distance(Camera.main.transform.position, Me.transform.position), 2);
 		control.ToggleCrouch();
 		Assert.Equal(new Vector3(0.65f, 2.1f, -0.4f), orbit.targetOffset);
 	}
 
 	[Fact]
-	public void Look_PitchClamped_CursorLocked()
+	public void Look_OnTheSpectatingCamera_PitchClamped_CursorLocked()
 	{
 		World();
+		PlayerFunctions.AddPlayerHealth(-100, "Bob");
+		GameObject.FindWithTag("DeathWindow").GetComponent<DeathWindowPrefab>().StartSpectatorMode();
 		Host.SetAxis("Mouse Y", 10);
 		Host.SetAxis("Mouse X", 2);
 		Host.Frame();
-		Assert.Equal(300, Camera.main.transform.localEulerAngles.x, 1);
-		Assert.Equal(30, Camera.main.transform.localEulerAngles.y, 1);
+		Transform look = Find("SpectatorCamera").transform;
+		Assert.Equal(300, look.localEulerAngles.x, 1);
+		Assert.Equal(30, look.localEulerAngles.y, 1);
 		Assert.False(Cursor.visible);
 		Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
 	}
@@ -167,8 +172,11 @@ public class PlayerTests
 		Assert.False(other.GetComponent<PlayerCombat>().isLocal);
 		Assert.False(other.transform.FindChild("PlayerHitCollider").gameObject.activeSelf);
 		PhotonServer.Stream(rival, id, new Vector3(10, 0, 0), Quaternion.Euler(0, 90, 0), 80);
+		Host.SetAxis("Vertical", 1);
 		Host.Run(3);
 		Assert.Equal(10, other.transform.position.x, 1);
+		Assert.Equal(0, other.transform.position.z, 1);
+		Assert.Empty(Host.Errors);
 		Assert.Equal(90, other.transform.eulerAngles.y, 1);
 		Assert.Equal(80, other.GetComponent<PlayerCombat>().Health);
 		Assert.False(PhotonServer.Streams.ContainsKey(id));
@@ -186,15 +194,17 @@ public class PlayerTests
 	public void Settings_FieldDefaultsAtFirstStart_SavedValuesAppliedAgain()
 	{
 		World();
-		Assert.Equal(1f, Camera.main.GetComponent<OrbitCamera>().sensitivity);
+		Host.SetAxis("Mouse X", 10);
+		Host.Frame();
+		Assert.Equal(10, Camera.main.transform.eulerAngles.y, 1);
 		Assert.Equal(2000f, Camera.main.farClipPlane);
 		SettingsManager settings = Find("SettingsManager").GetComponent<SettingsManager>();
-		settings.SetMouseSensitivity(3);
+		settings.SetMouseSensitivity(2);
 		settings.SetAimSensitivity(2);
 		settings.SetDrawDistance(500);
 		Application.LoadLevel(3);
 		Host.Run(0.2f);
-		Assert.Equal(3f, Camera.main.GetComponent<OrbitCamera>().sensitivity);
+		Assert.Equal(20, Camera.main.transform.eulerAngles.y, 1);
 		Assert.Equal(500f, Camera.main.farClipPlane);
 		Assert.Equal(2f, Find("SettingsManager").GetComponent<SettingsManager>().AimingSensitivity);
 	}
@@ -213,9 +223,8 @@ public class PlayerTests
 		Assert.Equal("", tag.text);
 
 		PhotonServer.Stream(rival, other.GetComponent<PhotonView>().viewID, Camera.main.transform.position + new Vector3(0, 0, 10), Quaternion.identity, 100);
-		Find("NameTag").GetComponent<PlayerTagFollow>().playerFollowing = other;
 		Host.Run(5);
-		Vector3 onScreen = Find("NameTag").transform.position;
+		Vector3 onScreen = tag.transform.position;
 		Assert.Equal(640, onScreen.x, 1);
 		Assert.Equal(360 + 50f / 1280, onScreen.y, 1);
 	}

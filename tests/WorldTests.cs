@@ -50,7 +50,10 @@ public class WorldTests
 		}
 		Assert.True(GameController.instance.pausedInput);
 		Assert.Null(Find("_PlayerManager"));
+		PhotonServer.RemoveClient(others[0]);
+		Host.Frame();
 		Assert.Equal(PhotonTargets.All, Sent("ste").Single().target);
+		Assert.Equal(500, ObscuredPrefs.GetInt("GameCoins"));
 		Assert.Equal(false, PhotonNetwork.player.CustomProperties["IsReady"]);
 		Assert.Equal("Nature", PhotonNetwork.player.CustomProperties["KilledBy"]);
 		Assert.True(Find("LMS_STATS").GetComponent<LmsStats>().IsGameRestarting);
@@ -175,8 +178,8 @@ public class WorldTests
 	{
 		World();
 		RadiationController rad = Find("RAD CONTROLLER").GetComponent<RadiationController>();
-		Camera.main.transform.position = rad.center + new Vector3(rad.fogDistance - 3, 2, 0);
-		Host.Frame();
+		Me.transform.position = rad.center + new Vector3(rad.fogDistance - 3, 0, 0);
+		Host.Run(0.04f, 0.02f);
 		Assert.NotEqual(Color.white, Find("Sky Dome").GetComponent<TOD_Sky>().Day.SkyColor.colorKeys[0].color);
 		Host.Run(10);
 		Assert.True(Find("_PlayerManager").GetComponent<Player>().IsInRadiation);
@@ -227,6 +230,9 @@ public class WorldTests
 		Assert.False(Me.GetComponent<ThirdPersonUserControl>().enabled);
 		Assert.Equal(announced, ChatFunctions.ChatLog.Contains("You died from " + cause + "!"));
 		Assert.Equal(announced, Sent("c").Any(s => (string)s.args[0] == "Ann has been killed by " + cause + "!"));
+		Assert.Equal(0, PlayerFunctions.AddPlayerHealth(-5, "radiation"));
+		Assert.Equal(1, Count("Death(Clone)"));
+		Assert.DoesNotContain("You died from radiation!", ChatFunctions.ChatLog);
 	}
 
 	[Theory]
@@ -286,6 +292,8 @@ public class WorldTests
 		Assert.Equal(675, ObscuredPrefs.GetInt("LastGameCoins"));
 		Assert.Equal(0, PlayerPrefs.GetInt("IsPlayingGame"));
 		Assert.Contains("video played", Output(() => Host.Run(3.5f)));
+		Assert.Equal(100, PlayerFunctions.AddPlayerHealth(-100, "radiation"));
+		Assert.Equal(0, Count("Death(Clone)"));
 	}
 
 	[Fact]
@@ -313,6 +321,7 @@ public class WorldTests
 		Assert.Contains("interstitial shown", menu);
 		Assert.DoesNotContain("banner", menu);
 		string rest = Output(() => World());
+		Assert.Equal(rest.IndexOf("shown"), rest.LastIndexOf("shown"));
 		Assert.InRange(rest.IndexOf("banner loaded"), 0, rest.IndexOf("banner destroyed"));
 	}
 

@@ -27,7 +27,7 @@ namespace GoogleMobileAds.Api
 		public InterstitialAd(string adUnitId) { }
 		public void LoadAd(AdRequest request) { loaded = true; Console.WriteLine("[ads] interstitial loaded"); }
 		public bool IsLoaded() { return loaded; }
-		public void Show() { Console.WriteLine("[ads] interstitial shown"); }
+		public void Show() { loaded = false; Console.WriteLine("[ads] interstitial shown"); }
 		public void Destroy() { loaded = false; Console.WriteLine("[ads] interstitial destroyed"); }
 	}
 }

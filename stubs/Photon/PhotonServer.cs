@@ -85,6 +85,13 @@ public static class PhotonServer
 
 	public static void SetProperties(PhotonPlayer p, Hashtable properties) { p.SetCustomProperties(properties); }
 
+	// The master client loads a level; this client follows when it syncs the scene, as PUN does.
+	public static void LoadLevel(int level)
+	{
+		Level = level;
+		if (PhotonNetwork.automaticallySyncScene) Application.LoadLevel(level);
+	}
+
 	// Clones the prefab at that Resources path; its views get new ids and that owner before they wake.
 	public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
 	{

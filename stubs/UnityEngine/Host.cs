@@ -58,6 +58,7 @@ namespace UnityEngine
 			}
 			foreach (Behaviour b in live) { if (b.started && Engine.Running(b)) Engine.Call(b, "FixedUpdate"); }
 			foreach (Behaviour b in live) { if (b.started && Engine.Running(b)) Engine.Call(b, "Update"); }
+			foreach (Behaviour b in live) { if (b.started && Engine.Running(b)) Engine.Call(b, "LateUpdate"); }
 			if (FrameEnd != null) FrameEnd();
 			Input.mouseDown = false;
 			if (Engine.pendingLevel >= 0) Engine.LoadNow(Engine.pendingLevel);
