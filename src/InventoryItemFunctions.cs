@@ -44,7 +44,7 @@ public static class InventoryItemFunctions {
 		ClientMemory.Set("EquipItems", string.Join(ItemSeparator.ToString(), itemStrings));
 	}
 
-	static string GetItemString (Inventory_Item item) {
+	public static string GetItemString (Inventory_Item item) {
 		return item.ItemID.ToString() + ';' + item.ItemAmount.ToString() + ';' + item.CurrentHealth.ToString();
 	}
 }

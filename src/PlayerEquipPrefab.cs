@@ -32,8 +32,7 @@ public class PlayerEquipPrefab : MonoBehaviour {
 	}
 	
 	public string GetThisInventoryItemString(int _buttonNumber) {
-		Inventory_Item item = InventoryItemFunctions.GetEquipItems()[_buttonNumber];
-		return item.ItemID.ToString() + ';' + item.ItemAmount.ToString() + ';' + item.CurrentHealth.ToString();
+		return InventoryItemFunctions.GetItemString(InventoryItemFunctions.GetEquipItems()[_buttonNumber]);
 	}
 	
 }
