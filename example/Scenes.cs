@@ -83,7 +83,7 @@ public static class Scenes
 		Character("MaleCharacter");
 		Character("FemaleCharacter");
 		Prefab("Prefabs/LmsStats", g => Add<LmsStats>(g));
-		Prefab("Prefabs/Animal", g => { Add<PhotonView>(g); Add<MobAnimator>(g); Add<AnimalNetwork>(g); });
+		Prefab("Animal", g => { Add<PhotonView>(g); Add<MobAnimator>(g); Add<AnimalNetwork>(g); });
 		foreach (string effect in new[] { "Dirt", "Blood", "Wood", "Stone", "Water" }) Prefab("Effects/" + effect, g => Add<ParticleSystem>(g));
 		foreach (string sound in new[] { "RifleShot", "PistolShot", "MyRifleShot", "MyPistolShot", "BulletWhiz" }) Prefab("Sounds/" + sound, g => Add<AudioSource>(g));
 	}
@@ -304,7 +304,7 @@ public static class Scenes
 
 		GameObject animals = Go("AnimalSpawner");
 		animals.transform.localPosition = center + new Vector3(30, 0, 30);
-		Add<AnimalSpawner>(animals, a => a.AnimalToSpawnPrefab = Resources.Load("Prefabs/Animal") as GameObject);
+		Add<AnimalSpawner>(animals, a => a.AnimalToSpawnPrefab = Resources.Load("Animal") as GameObject);
 
 		GameObject rocks = Go("CombinedRocks");
 		Texture2D stone = Texture(Color.black), moss = Texture(Color.white);

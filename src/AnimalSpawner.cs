@@ -9,7 +9,7 @@ public class AnimalSpawner : MonoBehaviour {
     {
         if (PhotonNetwork.isMasterClient)
         {
-            GameObject animalObjHigh = (GameObject)GameObject.Instantiate(this.AnimalToSpawnPrefab, this.transform.localPosition, Quaternion.identity);
+            GameObject animalObjHigh = PhotonNetwork.Instantiate(this.AnimalToSpawnPrefab.name, this.transform.localPosition, Quaternion.identity, 0);
         }
         
     }

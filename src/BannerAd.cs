@@ -52,6 +52,9 @@ public class BannerAd : MonoBehaviour
 	        string adUnitId = "unexpected_platform";
 	#endif
 
+	       if(bannerView!=null)
+	       bannerView.Destroy();
+
 	       // Create a 320x50 banner at the bottom of the screen.
 	       bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
 

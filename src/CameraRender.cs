@@ -11,8 +11,10 @@ public class CameraRender : MonoBehaviour
       Camera c = GameObject.Find("RenderCam").GetComponent<Camera>();
       c.enabled = true;
     
-      // Takes over the main camera's settings before rendering
+      // Takes over the main camera's settings before rendering, but keeps its own target texture
+      RenderTexture target = c.targetTexture;
       c.CopyFrom(Camera.main);
+      c.targetTexture = target;
       // The active render texture is saved and restored so other rendering is unaffected by the
       // ReadPixels source change.
       RenderTexture previousRenderTexture = RenderTexture.active;

@@ -88,16 +88,17 @@ public class CombineMeshTexture : MonoBehaviour
 			//将修改后的mesh收集到CombineInstance数组，并创建新的gameObject，将CombineInstance数组加进新生成的游戏物体
 		
 			int meshCount = 0;
-			// Only static objects fill entries; others leave default, empty entries in the array.
+			// Only static objects fill entries, in this object's space; the array is cut to them.
 			CombineInstance[] combine = new CombineInstance[objectsToCombine.Count];
 			for (int i = 0; i < objectsToCombine.Count; i++)
 			{
 				if(objectsToCombine[i].isStatic){
+				combine[meshCount].mesh = objectsToCombine[i].GetComponent<MeshFilter>().mesh;
+				combine[meshCount].transform = transform.worldToLocalMatrix * objectsToCombine[i].transform.localToWorldMatrix;
 				meshCount++;
-				combine[i].mesh = objectsToCombine[i].GetComponent<MeshFilter>().mesh;
-				combine[i].transform = objectsToCombine[i].transform.localToWorldMatrix;
 				}
 			}
+			System.Array.Resize(ref combine, meshCount);
 			
 			// Merging happens only when at least two objects are static.
 			if(meshCount >1){

@@ -68,6 +68,7 @@ public class FullscreenAd : MonoBehaviour
 					interstitial.Show(); 
 					return;
 				}
+				interstitial.Destroy();
 		}
 		#if UNITY_EDITOR
 		          string adUnitId = "unused";

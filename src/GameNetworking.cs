@@ -113,7 +113,7 @@ public class GameNetworking : MonoBehaviour {
 
 		// If all players are already dead (2 remaining must have left at same time), don't let the disconnected (couldn't have been alive) still count into situation
 		// needs to be below playerkilled customproperty update
-		if ((int)PhotonNetwork.room.CustomProperties ["PlayersLeftCount"] < 1) {
+		if (PhotonNetwork.room.CustomProperties ["PlayersLeftCount"] != null && (int)PhotonNetwork.room.CustomProperties ["PlayersLeftCount"] < 1) {
 			return;
 		}
 

@@ -206,6 +206,7 @@ public class PlayerFunctions : MonoBehaviour
 		}else{
 			deathSound = Resources.Load("Sounds/Player/FemaleDie") as AudioClip;
 		}
+		AudioSource.PlayClipAtPoint(deathSound, Camera.main.transform.position);
 		
 		GameController.instance.pausedInput=true;
 		GameObject.Find("_Manager").GetComponent<MainMenuManager>().ToggleWindowPanel(string.Empty,string.Empty,"Death",string.Empty);

@@ -9,7 +9,7 @@ public class PlayerTagFollow : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(playerFollowing != null){
-            transform.position = (Camera.main.WorldToScreenPoint(playerFollowing.transform.position)+Offset/Screen.width)  ;
+            transform.position = (Camera.main.WorldToScreenPoint(playerFollowing.transform.position)+Offset)  ;
         }
 	}
 }

@@ -90,6 +90,7 @@ public class RadiationController : MonoBehaviour
             RenderSettings.fogColor = fullFogColor;
             RenderSettings.fogStartDistance = fullFogStart;
             RenderSettings.fogEndDistance = fullFogEnd;
+            SoundNumber = 7;
         }
         else
         {
@@ -114,7 +115,10 @@ public class RadiationController : MonoBehaviour
 
 
 			SoundNumber=7-Mathf.Clamp(Mathf.CeilToInt(differenceDistance*1.66667f/(transitionSize*0.125f))-1,0,7);
-			camSource.clip=RadiationSounds[SoundNumber];
+			if(SoundNumber>=5)
+			{
+				camSource.clip=RadiationSounds[SoundNumber];
+			}
 
 			camSource.volume=0.2f;
 

@@ -96,11 +96,21 @@ public class LobbyTests
 	[Fact]
 	public void Joined_MastersStart_BringsThisClientIntoTheWorld()
 	{
-		Lobby("Ann", null, () => PhotonServer.AddClient("Bob", Props("male", "none"), PhotonServer.AddRoom("open", new ExitGames.Client.Photon.Hashtable { { "password", 0 } })));
+		PhotonPlayer bob = null;
+		Lobby("Ann", null, () =>
+		{
+			Room open = PhotonServer.AddRoom("open", new ExitGames.Client.Photon.Hashtable { { "password", 0 } });
+			bob = PhotonServer.AddClient("Bob", Props("male", "none"), open);
+			PhotonServer.AddClient("Cy", Props("male", "none"), open);
+		});
 		PhotonServer.LoadLevel(3);
 		Host.Frame();
 		Assert.Equal("WORLD_MP", Application.loadedLevelName);
 		Assert.NotNull(Me);
+		PhotonServer.RemoveClient(bob);
+		Host.Frame();
+		Assert.Empty(Host.Errors);
+		Assert.Equal("Players remaining: 2", Text("PlayersLeftText"));
 	}
 
 	[Fact]

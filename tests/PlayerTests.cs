@@ -90,8 +90,10 @@ public class PlayerTests
 				Scenes.Add<MeshRenderer>(part, r => r.material = new Material { mainTexture = textures[t] });
 			}
 			Scenes.Add<CombineMeshTexture>(group);
+			group.transform.position = new Vector3(5, 0, 0);
 		});
 		Host.Frame();
+		Assert.All(group.GetComponent<MeshFilter>().mesh.vertices, v => Assert.Equal(Vector3.zero, v));
 		Texture2D atlas = (Texture2D)group.GetComponent<MeshRenderer>().material.mainTexture;
 		Assert.Equal(grid, atlas.width);
 		int[] distinct = textureOfObject.Distinct().ToArray();
@@ -186,8 +188,9 @@ public class PlayerTests
 	public void Master_SpawnsTheAnimal()
 	{
 		World();
-		Assert.Equal(1, Count("Animal(Clone)0"));
-		Assert.Equal(Find("AnimalSpawner").transform.localPosition, Find("Animal(Clone)0").transform.position);
+		PhotonView animal = Host.Objects.Single(o => o.GetComponent<AnimalNetwork>() != null).GetComponent<PhotonView>();
+		Assert.True(animal.isMine && animal.viewID > 0);
+		Assert.Equal(Find("AnimalSpawner").transform.localPosition, animal.transform.position);
 	}
 
 	[Fact]
@@ -226,6 +229,6 @@ public class PlayerTests
 		Host.Run(5);
 		Vector3 onScreen = tag.transform.position;
 		Assert.Equal(640, onScreen.x, 1);
-		Assert.Equal(360 + 50f / 1280, onScreen.y, 1);
+		Assert.Equal(410, onScreen.y, 1);
 	}
 }

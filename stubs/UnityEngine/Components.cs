@@ -23,6 +23,7 @@ namespace UnityEngine
 		{
 			farClipPlane = other.farClipPlane;
 			fieldOfView = other.fieldOfView;
+			targetTexture = other.targetTexture;
 			transform.position = other.transform.position;
 			transform.rotation = other.transform.rotation;
 		}
@@ -48,6 +49,14 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Pause() { isPlaying = false; }
+		// A one-shot source at that point, left playing: there is no audio to end it.
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+		{
+			AudioSource source = new GameObject("One shot audio").AddComponent<AudioSource>();
+			source.transform.position = position;
+			source.clip = clip;
+			source.Play();
+		}
 	}
 
 	public class Rigidbody : Component { public bool useGravity, freezeRotation; }

@@ -96,6 +96,12 @@ namespace UnityEngine
 			return new Matrix4x4 { column0 = rotation * Vector3.right * scale.x, column1 = rotation * Vector3.up * scale.y, column2 = rotation * Vector3.forward * scale.z, translation = position };
 		}
 		public Vector3 MultiplyPoint3x4(Vector3 p) { return column0 * p.x + column1 * p.y + column2 * p.z + translation; }
+		// b first, then a.
+		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+		{
+			Vector3 t = a.translation;
+			return new Matrix4x4 { column0 = a.MultiplyPoint3x4(b.column0) - t, column1 = a.MultiplyPoint3x4(b.column1) - t, column2 = a.MultiplyPoint3x4(b.column2) - t, translation = a.MultiplyPoint3x4(b.translation) };
+		}
 	}
 
 	public struct Rect
