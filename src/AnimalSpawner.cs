@@ -9,7 +9,7 @@ public class AnimalSpawner : MonoBehaviour {
     {
         if (PhotonNetwork.isMasterClient)
         {
-            GameObject animalObjHigh = PhotonNetwork.Instantiate(this.AnimalToSpawnPrefab.name, this.transform.localPosition, Quaternion.identity, 0);
+            PhotonNetwork.Instantiate(this.AnimalToSpawnPrefab.name, this.transform.localPosition, Quaternion.identity, 0);
         }
         
     }

@@ -119,23 +119,23 @@ public class BulletEffectsSoundsManager : MonoBehaviour {
 	// Rifle and pistol are for when other people fire (distance matters when hearing shots)
 	// myRifle and myPistol are when I fire the respective weapon (distance doesn't matter)
 	public void PlayRifleShotSound (Vector3 posFrom) {
-		GameObject newShotSound = (GameObject)Instantiate (RifleShotPrefab, posFrom, Quaternion.identity);
+		Instantiate (RifleShotPrefab, posFrom, Quaternion.identity);
 	}
 
 	public void PlayPistolShotSound (Vector3 posFrom) {
-		GameObject newShotSound = (GameObject)Instantiate (PistolShotPrefab, posFrom, Quaternion.identity);
+		Instantiate (PistolShotPrefab, posFrom, Quaternion.identity);
 	}
 
 	public void PlayMyRifleShotSound (Vector3 posFrom) {
-		GameObject newShotSound = (GameObject)Instantiate (MyRifleShotPrefab, posFrom, Quaternion.identity);
+		Instantiate (MyRifleShotPrefab, posFrom, Quaternion.identity);
 	}
 
 	public void PlayMyPistolShotSound (Vector3 posFrom) {
-		GameObject newShotSound = (GameObject)Instantiate (MyPistolShotPrefab, posFrom, Quaternion.identity);
+		Instantiate (MyPistolShotPrefab, posFrom, Quaternion.identity);
 	}
 
 	public void PlayWhizBullet (Vector3 posFrom) {
-		GameObject newShotSound = (GameObject)Instantiate (BulletWhizPrefab, posFrom, Quaternion.identity);
+		Instantiate (BulletWhizPrefab, posFrom, Quaternion.identity);
 	}
 
 }

@@ -74,7 +74,6 @@ public class DeathWindowPrefab : MonoBehaviour {
 	
 	void Start () {
 		PhotonNetwork.automaticallySyncScene = false;
-		int playersAlive = GameObject.Find("MULTIPLAYER").GetComponent<GameNetworking>().GetPlayersAliveCount();
 		if (GameObject.Find("MULTIPLAYER").GetComponent<GameNetworking>().GetPlayersAliveCount() == 1) {
 			SpectateButton.SetActive(false);
 			if (GameObject.Find("PlayersLeftText") != null) {

@@ -49,7 +49,7 @@ public class GameNetworking : MonoBehaviour {
 	void OnLevelWasLoaded () {
 
 		if (!PhotonNetwork.connected) { // if connection is lost
-			GameObject panelDisconnected = (GameObject)Instantiate (Resources.Load ("Prefabs/UI/DisconnectedPanel", typeof(GameObject)));
+			Instantiate (Resources.Load ("Prefabs/UI/DisconnectedPanel", typeof(GameObject)));
 			return;
 		}
 
@@ -127,7 +127,7 @@ public class GameNetworking : MonoBehaviour {
 			GameObject.Find ("INPLAY").SetActive (false);
 		}
 
-		GameObject panelDisconnected = (GameObject)Instantiate (Resources.Load ("Prefabs/UI/DisconnectedPanel", typeof(GameObject)));
+		Instantiate (Resources.Load ("Prefabs/UI/DisconnectedPanel", typeof(GameObject)));
 		PlayerPrefs.SetInt ("IsPlayingGame", 0);
 
 		GameObject.Find ("ADS").GetComponent<FullscreenAd> ().RequestShowInterstitial ();

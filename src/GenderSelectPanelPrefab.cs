@@ -50,7 +50,7 @@ public class GenderSelectPanelPrefab : Photon.PunBehaviour {
 	public void OnDisconnectedFromPhoton() {
 		GameObject.Find("_Manager").GetComponent<MainMenuManager>().ToggleWindowPanel(string.Empty, string.Empty, "Back", string.Empty);
 		
-		GameObject drawObj = (GameObject)Instantiate(Resources.Load("Prefabs/UI/DisconnectedPanel", typeof(GameObject)) );
+		Instantiate(Resources.Load("Prefabs/UI/DisconnectedPanel", typeof(GameObject)) );
 	}
 	
 	public override void OnJoinedLobby() {

@@ -157,7 +157,7 @@ public class LobbyController : MonoBehaviour
 
         if (i < LobbySlots.Count)
         {
-            for (i = i; i < LobbySlots.Count; i++)
+            for (; i < LobbySlots.Count; i++)
             {
                 LobbySlots[i].transform.FindChild("PlayerNameText").GetComponent<GUIText>().text = "Empty";
 

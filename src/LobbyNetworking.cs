@@ -26,7 +26,7 @@ public class LobbyNetworking : Photon.MonoBehaviour
 	{
 		if ( !PhotonNetwork.connected && isConnected){
 			isConnected=false;
-			GameObject objHigh = (GameObject)Instantiate(Resources.Load("Prefabs/UI/DisconnectedPanel", typeof(GameObject)) ); 
+			Instantiate(Resources.Load("Prefabs/UI/DisconnectedPanel", typeof(GameObject)) ); 
 		}else{
 
         	PhotonNetwork.automaticallySyncScene = true;
@@ -48,7 +48,7 @@ public class LobbyNetworking : Photon.MonoBehaviour
 		if ( isConnected){
 			PhotonNetwork.automaticallySyncScene = false;
 			isConnected=false;
-			GameObject objHigh = (GameObject)Instantiate(Resources.Load("Prefabs/UI/DisconnectedPanel", typeof(GameObject)) ); 
+			Instantiate(Resources.Load("Prefabs/UI/DisconnectedPanel", typeof(GameObject)) ); 
 		}
 		
 	}
@@ -168,9 +168,9 @@ public class LobbyNetworking : Photon.MonoBehaviour
 	void sy1(int secs, PhotonMessageInfo info)
 	{
 
-        timeUntilStart = (float)secs;
+        timeUntilStart = secs;
         isCountdownTimerStarted=true;
-		lobbyController.StatusText.text="Starting game in "+((int)secs).ToString()+"...";
+		lobbyController.StatusText.text="Starting game in "+secs.ToString()+"...";
 
 	}
 
@@ -263,8 +263,7 @@ public class LobbyNetworking : Photon.MonoBehaviour
 				}
 
 
-                int numDeployed = 0;
-                AddRoomProperties.Add("NumberItemsDeployed", numDeployed);
+                AddRoomProperties.Add("NumberItemsDeployed", 0);
 
                 PhotonNetwork.room.SetCustomProperties(AddRoomProperties,null,false);
 

@@ -21,7 +21,7 @@ public class PlayerEquipPrefab : MonoBehaviour {
 				itemHealthBars[i].SetActive(item.ItemDegradable);
 				if (item.ItemDegradable) {
 					float healthPct = (float)item.CurrentHealth / (float)item.ItemMaxHealth;
-					Transform healthBar = itemHealthBars[i].transform.FindChild("CellHealthBar").transform;
+					Transform healthBar = itemHealthBars[i].transform.FindChild("CellHealthBar");
 					healthBar.localScale = new Vector3(healthPct * progressBarFullSize, 1.371525f, 0.62265f);
 				}
 			} else {

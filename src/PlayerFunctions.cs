@@ -14,8 +14,8 @@ public class PlayerFunctions : MonoBehaviour
 
 	public static int SetPlayerHealth(int _amt)
 	{
-		MultiplayerMemory.instance.HealthAmount = (int)_amt;
-		GameObject.FindWithTag("Player").GetComponent<PlayerCombat>().Health = (int) _amt;
+		MultiplayerMemory.instance.HealthAmount = _amt;
+		GameObject.FindWithTag("Player").GetComponent<PlayerCombat>().Health = _amt;
 		return _amt;
 	}
 	
@@ -71,13 +71,13 @@ public class PlayerFunctions : MonoBehaviour
 
 	public static int SetPlayerHunger(int _amt)
 	{
-		MultiplayerMemory.instance.HungerAmount = (int)_amt;
+		MultiplayerMemory.instance.HungerAmount = _amt;
 		return _amt;
 	}
 	
 	public static float AddPlayerHunger(int amt)
 	{
-		int r = (int)MultiplayerMemory.instance.HungerAmount + amt;
+		int r = MultiplayerMemory.instance.HungerAmount + amt;
 		
 		if(r < 1)
 			r = 0;
@@ -95,13 +95,13 @@ public class PlayerFunctions : MonoBehaviour
 
 	public static int SetPlayerThirst(int _amt)
 	{
-		MultiplayerMemory.instance.ThirstAmount = (int)_amt;
+		MultiplayerMemory.instance.ThirstAmount = _amt;
 		return _amt;
 	}
 		
 	public static float AddPlayerThirst(int amt)
 	{
-		int r = (int)MultiplayerMemory.instance.ThirstAmount + amt;
+		int r = MultiplayerMemory.instance.ThirstAmount + amt;
 		
 		if(r < 1)
 			r = 0;
@@ -119,13 +119,13 @@ public class PlayerFunctions : MonoBehaviour
 	
 	public static int SetPlayerStamina(int _amt)
 	{
-		MultiplayerMemory.instance.StaminaAmount = (int)_amt;
+		MultiplayerMemory.instance.StaminaAmount = _amt;
 		return _amt;
 	}
 	
 	public static float AddPlayerStamina(int amt)
 	{
-		int r = (int)MultiplayerMemory.instance.StaminaAmount + amt;
+		int r = MultiplayerMemory.instance.StaminaAmount + amt;
 		
 		if(r < 1)
 			r = 0;
@@ -143,13 +143,13 @@ public class PlayerFunctions : MonoBehaviour
 
 	public static int SetPlayerTemperature(int _amt)
 	{
-		MultiplayerMemory.instance.TemperatureAmount = (int)_amt;
+		MultiplayerMemory.instance.TemperatureAmount = _amt;
 		return _amt;
 	}
 	
 	public static float AddPlayerTemperature(int amt, bool isInHotArea = false)
 	{
-		int r = (int)MultiplayerMemory.instance.TemperatureAmount + amt;
+		int r = MultiplayerMemory.instance.TemperatureAmount + amt;
 		
 		// Outside a hot area the range is 0..100; inside one it is 100..200, so a value of 40 plus
 		// 10 in a hot area becomes 100. A result below 1 is set to 0 in either case.
@@ -173,13 +173,13 @@ public class PlayerFunctions : MonoBehaviour
 
 	public static int SetPlayerRadiation(int _amt)
 	{
-		MultiplayerMemory.instance.RadiationAmount = (int)_amt;
+		MultiplayerMemory.instance.RadiationAmount = _amt;
 		return _amt;
 	}
 	
 	public static float AddPlayerRadiation(int amt)
 	{
-		int r = (int)MultiplayerMemory.instance.RadiationAmount + amt;
+		int r = MultiplayerMemory.instance.RadiationAmount + amt;
 		
 		if(r < 1)
 			r = 0;

@@ -20,13 +20,13 @@ public class PlayerTagController : MonoBehaviour {
 
 	void OnTriggerEnter(Collider _collider){
 		if(_collider.tag == "OtherPlayer"){
-			_collider.transform.FindChild("PlayerTagHolder").transform.FindChild("PlayerTextTag").GetComponent<Text>().text = _collider.gameObject.GetComponent<PhotonView>().owner.NickName;
+			_collider.transform.FindChild("PlayerTagHolder").FindChild("PlayerTextTag").GetComponent<Text>().text = _collider.gameObject.GetComponent<PhotonView>().owner.NickName;
 		}
 	}
 
 	void OnTriggerExit(Collider _collider){
 		if(_collider.tag == "OtherPlayer"){
-			_collider.transform.FindChild("PlayerTagHolder").transform.FindChild("PlayerTextTag").GetComponent<Text>().text = string.Empty;
+			_collider.transform.FindChild("PlayerTagHolder").FindChild("PlayerTextTag").GetComponent<Text>().text = string.Empty;
 		}
 	}
 

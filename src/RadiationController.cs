@@ -97,9 +97,9 @@ public class RadiationController : MonoBehaviour
             RenderSettings.fogColor = Color32.Lerp(fullFogColor, noFogColor, differenceDistance / transitionSize);
         
             GradientColorKey[] newColorKeys = new GradientColorKey[2];
-            newColorKeys[0].color = (Color)Color32.Lerp(fullFogSkyGradient.colorKeys[0].color,noFogSkyGradient.colorKeys[0].color,differenceDistance / transitionSize);
+            newColorKeys[0].color = Color32.Lerp(fullFogSkyGradient.colorKeys[0].color,noFogSkyGradient.colorKeys[0].color,differenceDistance / transitionSize);
             newColorKeys[0].time = 0.0f;
-            newColorKeys[1].color = (Color)Color32.Lerp(fullFogSkyGradient.colorKeys[1].color, noFogSkyGradient.colorKeys[1].color, differenceDistance / transitionSize);
+            newColorKeys[1].color = Color32.Lerp(fullFogSkyGradient.colorKeys[1].color, noFogSkyGradient.colorKeys[1].color, differenceDistance / transitionSize);
             newColorKeys[1].time = 1.0f;
 
 			GradientAlphaKey[] newAlphaKeys = new GradientAlphaKey[2];
