@@ -253,12 +253,12 @@ public class GameNetworking : MonoBehaviour {
 	void wep (int playerViewID, string itemName, PhotonMessageInfo info) {
 		if (PhotonView.Find (playerViewID) != null) {
 			GameObject theCharacter = PhotonView.Find (playerViewID).gameObject;
-			Transform[] meshTransformz = theCharacter.GetComponentsInChildren<Transform> ();
-			for (int i = 0; i < meshTransformz.Length; i++) {
-				if (meshTransformz [i].name == "WeaponHolder") {
+			Transform[] childTransforms = theCharacter.GetComponentsInChildren<Transform> ();
+			for (int i = 0; i < childTransforms.Length; i++) {
+				if (childTransforms [i].name == "WeaponHolder") {
 					// weapon holder found, now instantiate thier visual weapon
 					Inventory_Item item = InventoryItemList.getItemClass(itemName);
-					meshTransformz[i].gameObject.GetComponent<WeaponHolder> ().WeapWeapon (item, false, playerViewID);
+					childTransforms[i].gameObject.GetComponent<WeaponHolder> ().WearWeapon (item, false, playerViewID);
 					break;
 				}
 			}

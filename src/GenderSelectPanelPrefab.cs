@@ -145,7 +145,7 @@ public class GenderSelectPanelPrefab : Photon.PunBehaviour {
 	}
 	
 	public void OnPhotonRandomJoinFailed () {
-		string randomNumTemp = Random.Range(10000,10000000).ToString();
+		string roomName = Random.Range(10000,10000000).ToString();
 		Hashtable propPass = new Hashtable() { { "password", 0 } };
 		
 		
@@ -154,7 +154,7 @@ public class GenderSelectPanelPrefab : Photon.PunBehaviour {
 			CustomRoomPropertiesForLobby = new string[]{"password"}, 
 			CustomRoomProperties = propPass };
 
-		PhotonNetwork.CreateRoom(randomNumTemp, roomOptions, null);
+		PhotonNetwork.CreateRoom(roomName, roomOptions, null);
 	}
 	
 	public void OnJoinedRoom () {

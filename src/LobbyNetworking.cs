@@ -197,19 +197,19 @@ public class LobbyNetworking : Photon.MonoBehaviour
 				timeUntilStart-=Time.deltaTime;
 				
 				
-				int tenLeft=(int)Mathf.Round(timeUntilStart);
+				int secondsLeft=(int)Mathf.Round(timeUntilStart);
 				
-				if ( tenLeft <0)
-					tenLeft=0;
+				if ( secondsLeft <0)
+					secondsLeft=0;
 
-				if ( tenLeft==0){
+				if ( secondsLeft==0){
 					if ( !gameHasStarted){
 						StartGame();
 					}
 					
 				}
 				
-				 else if(tenLeft == 5){
+				 else if(secondsLeft == 5){
 					if(PhotonNetwork.isMasterClient == true && PhotonNetwork.playerList.Length >= MIN_PLAYER_PER_MATCH && roomClosed == false){
 						ExitGames.Client.Photon.Hashtable roomProps=new ExitGames.Client.Photon.Hashtable();
 						roomProps.Add("password",1);
@@ -217,11 +217,11 @@ public class LobbyNetworking : Photon.MonoBehaviour
 						roomClosed = true;
 					}
 				}
-				 if (tenLeft != 0 && lastRecordedTimeLeft != tenLeft)
+				 if (secondsLeft != 0 && lastRecordedTimeLeft != secondsLeft)
 				{
 					
-					lastRecordedTimeLeft=tenLeft;
-					TellEveryoneTime(tenLeft);
+					lastRecordedTimeLeft=secondsLeft;
+					TellEveryoneTime(secondsLeft);
 					
 				}
 			}
@@ -246,10 +246,10 @@ public class LobbyNetworking : Photon.MonoBehaviour
 				
 				
 				
-				var AddRoomProperties = new ExitGames.Client.Photon.Hashtable();
-	            AddRoomProperties.Add("PlayersStartCount", numPlayersInGame);
-	            AddRoomProperties.Add("PlayersLeftCount", numPlayersInGame);
-	            PhotonNetwork.room.SetCustomProperties(AddRoomProperties,null,false);
+				var roomProperties = new ExitGames.Client.Photon.Hashtable();
+	            roomProperties.Add("PlayersStartCount", numPlayersInGame);
+	            roomProperties.Add("PlayersLeftCount", numPlayersInGame);
+	            PhotonNetwork.room.SetCustomProperties(roomProperties,null,false);
 
 
 				int[] spawns=new int[]{0,1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,19,20,21,22};
@@ -259,13 +259,13 @@ public class LobbyNetworking : Photon.MonoBehaviour
 
 	            for(int i=0;i<spawns.Length;i++)
 				{
-					AddRoomProperties.Add("SpawnPoint"+i,spawns[i]);
+					roomProperties.Add("SpawnPoint"+i,spawns[i]);
 				}
 
 
-                AddRoomProperties.Add("NumberItemsDeployed", 0);
+                roomProperties.Add("NumberItemsDeployed", 0);
 
-                PhotonNetwork.room.SetCustomProperties(AddRoomProperties,null,false);
+                PhotonNetwork.room.SetCustomProperties(roomProperties,null,false);
 
 
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class WeaponHolder : MonoBehaviour {
 
-	public void WeapWeapon (Inventory_Item item, bool isMine, int viewID) {
+	public void WearWeapon (Inventory_Item item, bool isMine, int viewID) {
 		if (transform.childCount > 0) {
 			Destroy(transform.GetChild(transform.childCount - 1).gameObject);
 		}
